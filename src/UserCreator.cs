@@ -136,6 +136,7 @@ namespace ONTAPUserCreator
                 {
                     string xmlFileFullPath = openFileDialog1.FileName;
                     logger.Debug(xmlFileFullPath);
+                    ImportPrivs.XML_FILE = xmlFileFullPath;
                 }
             }
 
@@ -458,6 +459,7 @@ namespace ONTAPUserCreator
             if (selectedVserverName.Contains(ADMIN_VSERVER_SUFFIX))
             {
                 selectedVserverType = XML_ADMIN_VSERVER;
+                isDirectVserver = false;
                 selectedVserverName = selectedVserverName.Substring(0,
                         selectedVserverName.IndexOf(ADMIN_VSERVER_SUFFIX));
             }
@@ -1022,7 +1024,8 @@ namespace ONTAPUserCreator
                             usernameComboBox.Text.Length >= MIN_USERNAME_LENGTH &&
                             usernameComboBox.Text.Length <= MAX_USERNAME_LENGTH &&
                             isRoleNameValid() &&
-                            isUsernameValid()
+                            isUsernameValid() &&
+                            (!isClustered || !usernameToCreateAlreadyExists || ValidateUsernameCombobox(usernameComboBox, null, MIN_USERNAME_LENGTH, MAX_USERNAME_LENGTH))
                             )
             { 
                 if (selectedOntapRoles.Count == 0)
@@ -1606,7 +1609,7 @@ namespace ONTAPUserCreator
                         updateStatus("Adding privilege [" + xpathString + "]");
 
                         tempApiList.Add(xpathString);
-                        if (createRoleApiCounter >= MAX_APIS_PER_REQUEST ||
+                        if (tempApiList.Count >= MAX_APIS_PER_REQUEST ||
                             createRoleTotalCounter >= (listOfIncrementalOntapApis.Count() - 1))
                         {
                             // Generate a new role, create a groupNameRowName if this is user already exists ...suffix is the counter
@@ -2329,6 +2332,7 @@ namespace ONTAPUserCreator
             if (offlineAdminVserverCheckBox.Checked == true)
             {
                 selectedVserverType = XML_ADMIN_VSERVER;
+                isDirectVserver = false;
             }
             else
             {

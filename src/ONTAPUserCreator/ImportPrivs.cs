@@ -11,7 +11,7 @@ namespace ONTAPUserCreator
     class ImportPrivs
     {
         private static readonly ILog logger = LogManager.GetLogger(typeof(ImportPrivs));
-        static string XML_FILE = "ontapPrivs.xml";
+        internal static string XML_FILE = "ontapPrivs.xml";
 
         private static XmlTextReader loadOntapPrivXML()
         {
