@@ -1587,7 +1587,7 @@ namespace ONTAPUserCreator
 
                     updateProgressBarStepSize(1);
                     List<string> tempApiList = new List<string>();
-                    int createRoleApiCounter = 0; //Counter, reset at every maxApi
+                    int createRoleApiCounter = 1; //Counter, reset at every maxApi
                     int createRoleTotalCounter = 0; //Num remaining, exit condition
                     int roleSuffixCounter = 0; //Counter for roleNames
 
@@ -1609,7 +1609,7 @@ namespace ONTAPUserCreator
                         updateStatus("Adding privilege [" + xpathString + "]");
 
                         tempApiList.Add(xpathString);
-                        if (tempApiList.Count >= MAX_APIS_PER_REQUEST ||
+                        if (createRoleApiCounter >= MAX_APIS_PER_REQUEST ||
                             createRoleTotalCounter >= (listOfIncrementalOntapApis.Count() - 1))
                         {
                             // Generate a new role, create a groupNameRowName if this is user already exists ...suffix is the counter

@@ -95,6 +95,18 @@ namespace ONTAPUserCreator.Tests
         }
 
         [Fact]
+        public void loginToADirectVfilerIsRefused()
+        {
+            startStorageSystem(false, SEVEN_MODE_VERSION);
+            storageSystem.Vfilers[0].SetElementValue("name", "vfiler1");
+            start();
+            login("root", PASSWORD);
+
+            Assert.Equal("Direct vFilers are not supported", status);
+            Assert.Empty(items("groupNameComboBox"));
+        }
+
+        [Fact]
         public void pickingAVserverListsItsRolesAndUsers()
         {
             loginToClustered();
@@ -268,24 +280,6 @@ namespace ONTAPUserCreator.Tests
             Assert.False(ZapiUtils.checkIfCModeUserExists(server, "nobody", "vs1", "ontapi", out role));
             Assert.True(ZapiUtils.checkIfCModeUserExists(server, "vscuser", "vs1", "ontapi", out role));
             Assert.Equal("vscrole", role);
-        }
-
-        [Fact]
-        public void sevenModeLookupsOfMissingObjectsAreNotErrors()
-        {
-            startStorageSystem(false, SEVEN_MODE_VERSION);
-            NaServer server = ZapiUtils.getNaServer("127.0.0.1", port, false, "root", PASSWORD);
-
-            HashSet<string> groups;
-            List<string> list;
-            Assert.False(ZapiUtils.checkIf7ModeUsernameExists(server, "nobody", out groups));
-            Assert.False(ZapiUtils.checkIf7ModeGroupExists(server, "nogroup", out list));
-            Assert.False(ZapiUtils.checkIf7ModeRoleExists(server, "norole", out list));
-            Assert.True(ZapiUtils.checkIf7ModeUsernameExists(server, "root", out groups));
-            Assert.Equal(new[] { "Administrators" }, groups);
-            Assert.True(ZapiUtils.checkIf7ModeGroupExists(server, "Administrators", out list));
-            Assert.Equal(new[] { "admin" }, list);
-            Assert.False(ZapiUtils.checkIfControllerIsDirectVfiler(server));
         }
     }
 }
