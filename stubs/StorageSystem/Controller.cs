@@ -3,7 +3,6 @@
 // the logins, roles, groups and users that it keeps in memory. Any other API fails, as ONTAP does for an API it does not know.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -210,8 +209,10 @@ namespace StorageSystem
                 case "useradmin-user-add":
                 case "useradmin-user-modify":
                     return put(UseradminUsers, r.Element("useradmin-user").Element("useradmin-user-info"));
-                default: // useradmin-domainuser-add
+                case "useradmin-domainuser-add":
                     return put(DomainUsers, new XElement("useradmin-user-info", new XElement("name", (string)r.Element("user-identifier")), r.Element("useradmin-groups")));
+                default: // listed for the clustered mode's API list, but not answered here
+                    return failed(13005, "Unable to find API: " + api);
             }
         }
 
