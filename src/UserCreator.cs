@@ -269,6 +269,8 @@ namespace ONTAPUserCreator
                 }
                 logger.Debug("Setting group name :  " + groupNameToCreate);
             }
+
+            checkAndToggleSubmitPreviewButtons();
         }
 
         private void roleName_TextChanged(object sender, EventArgs e)
@@ -793,7 +795,10 @@ namespace ONTAPUserCreator
                             childNode.Checked = true;
                         }
                     }
-                    selectedOntapRoles.Add(EnumUtils.ToString(ontapRoles.discovery));
+                    if (!selectedOntapRoles.Contains(EnumUtils.ToString(ontapRoles.discovery)))
+                    {
+                        selectedOntapRoles.Add(EnumUtils.ToString(ontapRoles.discovery));
+                    }
                     dontRecurse = false;
                 }
                 //Remaing Auto-Check should auto-select same privilege for lower role
@@ -1010,6 +1015,7 @@ namespace ONTAPUserCreator
         {
             previewOnly = true;
             submitButton_Click(null, null);
+            previewOnly = false;
         }
 
         private void checkAndToggleSubmitPreviewButtons()
@@ -1025,6 +1031,7 @@ namespace ONTAPUserCreator
                             usernameComboBox.Text.Length <= MAX_USERNAME_LENGTH &&
                             isRoleNameValid() &&
                             isUsernameValid() &&
+                            (isClustered || (groupNameComboBox.Text == groupNameToCreate && groupNameToCreate != DEFAULT_GROUPNAME_TEXT)) &&
                             (!isClustered || !usernameToCreateAlreadyExists || ValidateUsernameCombobox(usernameComboBox, null, MIN_USERNAME_LENGTH, MAX_USERNAME_LENGTH))
                             )
             { 
@@ -1174,15 +1181,15 @@ namespace ONTAPUserCreator
             storagePassword = storagePasswordTextBox.Text.Trim();
             logger.Debug("Storage Password : *HIDDEN*");
 
-            storageSystemPort = Convert.ToInt32(portTextBox.Text.Trim());
-            logger.Debug("Storage Port : " + storageSystemPort);
-            storageSystemUseSSL = useSSLCheckBox.Checked;
-            logger.Debug("Storage useSSL : " + storageSystemUseSSL);
-
-            updateStatusAndPerformProgressBarStep("Logging in ...");
-
             try
             {
+                storageSystemPort = Convert.ToInt32(portTextBox.Text.Trim());
+                logger.Debug("Storage Port : " + storageSystemPort);
+                storageSystemUseSSL = useSSLCheckBox.Checked;
+                logger.Debug("Storage useSSL : " + storageSystemUseSSL);
+
+                updateStatusAndPerformProgressBarStep("Logging in ...");
+
                 storageSystem = ZapiUtils.getNaServer(storageSystemHostname, storageSystemPort,
                     storageSystemUseSSL, storageUsername, storagePassword);
 
@@ -2114,6 +2121,7 @@ namespace ONTAPUserCreator
                 {
                     // Use index position
                     roleSelectionGroupBox.Controls.Remove(listOfCheckboxControls[i]);
+                    listOfCheckboxControls[i].Dispose();
                 }
                 listOfCheckboxControls.Clear();
             }

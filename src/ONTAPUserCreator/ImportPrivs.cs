@@ -42,6 +42,7 @@ namespace ONTAPUserCreator
                         break;
                 }
             }
+            reader.Close();
 
             return list;
         }
@@ -50,7 +51,10 @@ namespace ONTAPUserCreator
         {
             logger.Debug("xpath: " + xpath);
             XmlDocument doc = new XmlDocument();
-            doc.Load(loadOntapPrivXML());
+            using (XmlTextReader reader = loadOntapPrivXML())
+            {
+                doc.Load(reader);
+            }
             XmlNodeList nodelist = doc.SelectNodes(xpath);
             return nodelist;
         }
@@ -164,7 +168,10 @@ namespace ONTAPUserCreator
             logger.Debug(xpath);
             string attrValue = null;
             XmlDocument doc = new XmlDocument();
-            doc.Load(loadOntapPrivXML());
+            using (XmlTextReader reader = loadOntapPrivXML())
+            {
+                doc.Load(reader);
+            }
             XmlNode node = doc.SelectSingleNode(xpath);
             attrValue = node.Attributes["id"].Value;
             return attrValue;
@@ -175,7 +182,10 @@ namespace ONTAPUserCreator
             logger.Debug(xpath);
             string attrValue = null;
             XmlDocument doc = new XmlDocument();
-            doc.Load(loadOntapPrivXML());
+            using (XmlTextReader reader = loadOntapPrivXML())
+            {
+                doc.Load(reader);
+            }
             XmlNode node = doc.SelectSingleNode(xpath);
             attrValue = node.Attributes["description"].Value;
             return attrValue;
@@ -185,7 +195,10 @@ namespace ONTAPUserCreator
             logger.Debug(xpath);
             string attrValue = null;
             XmlDocument doc = new XmlDocument();
-            doc.Load(loadOntapPrivXML());
+            using (XmlTextReader reader = loadOntapPrivXML())
+            {
+                doc.Load(reader);
+            }
             XmlNode node = doc.SelectSingleNode(xpath);
             attrValue = node.Attributes["label"].Value;
             return attrValue;

@@ -219,7 +219,8 @@ namespace StorageSystem
         private static XElement iter(List<XElement> items, XElement query)
         {
             List<XElement> found = items.Where(e => query == null || matches(e, query, query.Elements().Select(q => q.Name.LocalName).ToArray())).ToList();
-            return passed(new XElement("attributes-list", found), new XElement("num-records", found.Count));
+            // as ONTAP does, no attributes-list when no record matches
+            return passed(found.Count == 0 ? null : new XElement("attributes-list", found), new XElement("num-records", found.Count));
         }
 
         private static XElement create(List<XElement> items, XElement item, params string[] keys)

@@ -81,6 +81,10 @@ namespace ONTAPUserCreator.Tests
             Assert.Equal(new[] { "Discovery", "PBM" }, checkedRoles());
             check("Discovery", false);
             Assert.Empty(checkedRoles());
+            check("Discovery", true);
+            check("Backup-Recovery", true);
+            check("Discovery", false); // its privileges go with it
+            Assert.Empty(get<List<string>>("selectedOntapRoles"));
 
             check("Backup-Recovery", true);
             Assert.Equal(new[] { "Discovery", "Backup-Recovery" }, checkedRoles());

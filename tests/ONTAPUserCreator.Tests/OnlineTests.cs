@@ -189,8 +189,10 @@ namespace ONTAPUserCreator.Tests
         public void submitOn7ModeCreatesTheRoleGroupAndUserThenModifiesThem()
         {
             loginTo7Mode();
-            type("groupNameComboBox", "vscgroup");
             fill("Virtual Storage Console", "VSC 4.2", new[] { "Discovery" }, "vscrole", "vscuser", "password1");
+            Assert.False(enabled("submitButton")); // no group name yet
+            type("groupNameComboBox", "vscgroup");
+            Assert.True(enabled("submitButton"));
             answer("OK");
             click("submitButton");
 
@@ -275,6 +277,11 @@ namespace ONTAPUserCreator.Tests
             Assert.Equal(new[] { "ontapi:vscrole" }, logins("vs1", "vscuser"));
             Assert.Equal("Command failed: entry doesn't exist",
                 Assert.Throws<Exception>(() => ZapiUtils.modifyCModeLoginRole(server, "vscrole", "lun", "all", "vs1")).Message);
+
+            HashSet<string> none, readOnly, allAccess;
+            Assert.False(ZapiUtils.checkIfCModeRoleExists(server, "nobody", "vs1", out none, out readOnly, out allAccess));
+            Assert.True(ZapiUtils.checkIfCModeRoleExists(server, "vscrole", "vs1", out none, out readOnly, out allAccess));
+            Assert.Equal(new[] { "volume" }, allAccess);
 
             string role;
             Assert.False(ZapiUtils.checkIfCModeUserExists(server, "nobody", "vs1", "ontapi", out role));

@@ -3,7 +3,6 @@ using NetApp.Manage;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Principal;
 using System.Text;
 
 namespace ONTAPUserCreator
@@ -1748,6 +1747,12 @@ namespace ONTAPUserCreator
 
                 logger.Debug(output.ToPrettyString(""));
 
+                //No attributes-list is returned when no entry matches: the role does not exist
+                if (output.GetChildByName("attributes-list") == null)
+                {
+                    return exists;
+                }
+
                 List<NaElement> securityLoginRoleInfos = output.GetChildByName("attributes-list").GetChildren();
 
                 foreach (NaElement securityLoginRoleInfo in securityLoginRoleInfos)
@@ -2027,7 +2032,7 @@ namespace ONTAPUserCreator
                 emsAutosupportLog.AddNewChild("app-version", appVersion);
                 emsAutosupportLog.AddNewChild("auto-support", false.ToString());
                 emsAutosupportLog.AddNewChild("category", "UserCreation");
-                emsAutosupportLog.AddNewChild("computer-name", WindowsIdentity.GetCurrent().Name.ToString());
+                emsAutosupportLog.AddNewChild("computer-name", Environment.MachineName);
                 emsAutosupportLog.AddNewChild("event-description", message);
                 emsAutosupportLog.AddNewChild("event-id", "0");
                 emsAutosupportLog.AddNewChild("event-source", appName);
