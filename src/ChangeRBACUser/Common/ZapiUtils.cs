@@ -1917,17 +1917,17 @@ namespace ONTAPUserCreator
                 return false;
             }
 
-            Boolean systemCliSupported = !apisSupported.Contains("system-cli");
-            Boolean aggrRenameSupported = !apisSupported.Contains("aggr-rename");
+            Boolean systemCliNotSupported = !apisSupported.Contains("system-cli");
+            Boolean aggrRenameNotSupported = !apisSupported.Contains("aggr-rename");
 
             Boolean volumeGetIterSupported = apisSupported.Contains("volume-get-iter");
             Boolean cloneGetIterSupported = apisSupported.Contains("volume-clone-get-iter");
 
-            logger.Debug(@"Assessing Direct Vserver - saw " + systemCliSupported + " and " + aggrRenameSupported + " and " + volumeGetIterSupported + " and " + cloneGetIterSupported);
+            logger.Debug(@"Assessing Direct Vserver - saw " + systemCliNotSupported + " and " + aggrRenameNotSupported + " and " + volumeGetIterSupported + " and " + cloneGetIterSupported);
 
-            if ((systemCliSupported)
+            if ((systemCliNotSupported)
                 &&
-                (aggrRenameSupported)
+                (aggrRenameNotSupported)
                 &&
                 (volumeGetIterSupported)
                 &&
