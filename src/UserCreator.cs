@@ -1489,7 +1489,7 @@ namespace ONTAPUserCreator
                         usernameToCreateAlreadyExists = ZapiUtils.checkIf7ModeUsernameExists(storageSystem, usernameToCreate, out oldValues);
                     }
                     //Build up the group names 
-                    HashSet<string> updatedGroupNameSet = new HashSet<string>();
+                    HashSet<string> groupRoleNameSet = new HashSet<string>();
 
                     //Specificalluy add the groupName to the QueryList, any GroupName for which "Username" might have existed
                     oldValues.Add(groupNameToCreate);
@@ -1497,8 +1497,8 @@ namespace ONTAPUserCreator
                     //For each name in the List of group names, check if group exists, if yes add role to list
                     foreach (String currentGroup in oldValues)
                     {
-                        List<string> invalidCommands;
-                        bool exists = ZapiUtils.checkIf7ModeGroupExists(storageSystem, currentGroup, out invalidCommands);
+                        List<string> existingRoleList;
+                        bool exists = ZapiUtils.checkIf7ModeGroupExists(storageSystem, currentGroup, out existingRoleList);
 
                         //Mark when even a single groups exists, as this will change the username add/modify scenario
                         if (exists)
@@ -1506,24 +1506,24 @@ namespace ONTAPUserCreator
                             groupToCreateAlreadyExists = true;
                         }
                         //ignore all roles denied in groups, create a unioned list based on all privileges assigned in all the groups combined
-                        updatedGroupNameSet.UnionWith(invalidCommands);
+                        groupRoleNameSet.UnionWith(existingRoleList);
                     }
 
                     //Build up the existing roles, 
-                    HashSet<string> updatedRoleNameSet = new HashSet<string>();
+                    HashSet<string> existingOntapApiSet = new HashSet<string>();
                     
-                    //Add the new role name to the list of role to evaluate for roles within the updatedGroupSet
-                    updatedGroupNameSet.Add(roleNameToCreate);
+                    //Add the new role name to the list of role to evaluate for roles within the groupRoleNameSet
+                    groupRoleNameSet.Add(roleNameToCreate);
                     //add all the groups assigned roles to the List of roles to evaluate...
-                    foreach (String eachRole in updatedGroupNameSet)
+                    foreach (String eachRole in groupRoleNameSet)
                     {
-                        List<string> invalidCommands;
-                        bool exists = ZapiUtils.checkIf7ModeRoleExists(storageSystem, eachRole, out invalidCommands);
+                        List<string> allowedList;
+                        bool exists = ZapiUtils.checkIf7ModeRoleExists(storageSystem, eachRole, out allowedList);
                         if (exists)
                         {
                             roleToCreateAlreadyExists = true;
                         }
-                        updatedRoleNameSet.UnionWith(invalidCommands);
+                        existingOntapApiSet.UnionWith(allowedList);
                     }
 
                     updateStatusAndPerformProgressBarStep("Determining privileges for the selected roles");
@@ -1547,7 +1547,7 @@ namespace ONTAPUserCreator
                     }
                     //Create a copy of allowed ONTAP APIs list but exclude already existing APIs for preview.
                     HashSet<string> listOfIncrementalOntapApis = new HashSet<string>(listOfAllowedOntapApis);
-                    listOfIncrementalOntapApis.ExceptWith(updatedRoleNameSet);
+                    listOfIncrementalOntapApis.ExceptWith(existingOntapApiSet);
 
                     if (previewOnly)
                     {
@@ -1602,20 +1602,20 @@ namespace ONTAPUserCreator
 
                     if (groupToCreateAlreadyExists)
                     {
-                        updatedRolesNames.AddRange(updatedGroupNameSet);
-                        roleSuffixCounter = updatedGroupNameSet.Count;
+                        updatedRolesNames.AddRange(groupRoleNameSet);
+                        roleSuffixCounter = groupRoleNameSet.Count;
                     }
 
                     //Converting to List preserves the HashSet "Uniqueness"
-                    foreach (string xpathString in listOfIncrementalOntapApis.ToList())
+                    foreach (string ontapApi in listOfIncrementalOntapApis.ToList())
                     {
                         if (toolStripProgressBar1.Value < 90)
                         {
                             performProgressBarStep();
                         }
-                        updateStatus("Adding privilege [" + xpathString + "]");
+                        updateStatus("Adding privilege [" + ontapApi + "]");
 
-                        tempApiList.Add(xpathString);
+                        tempApiList.Add(ontapApi);
                         if (createRoleApiCounter >= MAX_APIS_PER_REQUEST ||
                             createRoleTotalCounter >= (listOfIncrementalOntapApis.Count() - 1))
                         {
@@ -1873,9 +1873,9 @@ namespace ONTAPUserCreator
 
             String logMessage = null;
 
-            foreach (string xpathString in privList)
+            foreach (string priv in privList)
             {
-                tempList.Add(xpathString);
+                tempList.Add(priv);
 
                 if (counter >= MAX_PRIVS_PER_EMS_LOG ||
                     totalCounter >= (privList.Count() - 1))
