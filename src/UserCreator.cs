@@ -234,7 +234,7 @@ namespace ONTAPUserCreator
 
             if (ValidateTextbox(storagePasswordTextBox, null))
             {
-                storagePassword = storagePasswordTextBox.Text.Trim(); ;
+                storagePassword = storagePasswordTextBox.Text.Trim();
                 logger.Debug("Setting Storage Password : *HIDDEN*");
                 enableLoginButtonIfValid();
             }
@@ -244,7 +244,7 @@ namespace ONTAPUserCreator
         {
             if (e.KeyChar.Equals((char)Keys.Return))
             {
-                storagePassword = storagePasswordTextBox.Text.Trim(); ;
+                storagePassword = storagePasswordTextBox.Text.Trim();
                 logger.Debug("<ENTER> pressed, Setting Storage Password : " + PASSWORD_HIDDEN_TEXT);
                 enableLoginButtonIfValid();
             }
@@ -650,7 +650,7 @@ namespace ONTAPUserCreator
         }
         private void clearInvalidField(Control control)
         {
-            clearInvalidField(control, control.Name.ToString());
+            clearInvalidField(control, control.Name);
         }
         private void clearInvalidField(Control control, String debugLogText)
         {
@@ -756,14 +756,12 @@ namespace ONTAPUserCreator
 
         private void vscOntapRoleTreeView_AfterCheck(object sender, TreeViewEventArgs e)
         {
-            TreeView tempTreeView = vscOntapRoleTreeView;
-            vscOntapRoleTreeView_AfterCheck(tempTreeView, sender, e);
+            vscOntapRoleTreeView_AfterCheck(vscOntapRoleTreeView, sender, e);
         }
 
         private void vscOntapRoleTreeView_v2_AfterCheck(object sender, TreeViewEventArgs e)
         {
-            TreeView tempTreeView = vscOntapRoleTreeView_v2;
-            vscOntapRoleTreeView_AfterCheck(tempTreeView, sender, e);
+            vscOntapRoleTreeView_AfterCheck(vscOntapRoleTreeView_v2, sender, e);
         }
 
         private void vscOntapRoleTreeView_AfterCheck(TreeView selectedTreeView, object sender, TreeViewEventArgs e)
@@ -1311,7 +1309,7 @@ namespace ONTAPUserCreator
 
             try
             {
-                if((!isClustered))
+                if (!isClustered)
                 {
                     logger.Debug("Group Name : " + groupNameToCreate);
                 }
@@ -1689,7 +1687,7 @@ namespace ONTAPUserCreator
                 updateProgressBarValue(100);
                 String successMessage = "Success! - " + Application.ProductName + " created user [" + usernameToCreate + "] on " + storageSystemHostname;
                 updateStatus(successMessage);
-                DialogResult messageResult = MessageBox.Show(successMessage, "Username [" + usernameToCreate + "] created", MessageBoxButtons.OK);
+                MessageBox.Show(successMessage, "Username [" + usernameToCreate + "] created", MessageBoxButtons.OK);
             }
             catch (Exception se)
             {
@@ -1769,7 +1767,7 @@ namespace ONTAPUserCreator
 
                 if (dialogResult == DialogResult.OK)
                 {
-                    guessedOntapVersion = defaultValue.ToString();
+                    guessedOntapVersion = defaultValue;
                 }
                 else if (dialogResult == DialogResult.Cancel)
                 {

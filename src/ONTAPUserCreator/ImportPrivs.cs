@@ -70,7 +70,7 @@ namespace ONTAPUserCreator
             {
                 valid = false;
                 value = node.Attributes["value"].Value;
-                valueString = value.ToString();
+                valueString = value;
                 Console.WriteLine(valueString);
                 if (!(valueString.Contains("-") && valueString.Contains("+")))
                 {
