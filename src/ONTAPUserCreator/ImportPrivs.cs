@@ -234,7 +234,7 @@ namespace ONTAPUserCreator
             return nameList;
         }
 
-        public static Dictionary<string, string> getXmlNodesMap(string xpath, string attr, string attr2)
+        public static Dictionary<string, string> getXmlNodesMap(string xpath, string attr, string descriptionAttr)
         {
             logger.Debug(xpath);
 
@@ -245,7 +245,7 @@ namespace ONTAPUserCreator
                 if (node.Attributes != null)
                 {
                     string id = node.Attributes[attr].Value;
-                    string idDescription = node.Attributes[attr2].Value;
+                    string idDescription = node.Attributes[descriptionAttr].Value;
                     nameMap.Add(id, idDescription);
                     logger.Debug("Found " + id + "(" + idDescription + ")");
                 }
