@@ -13,11 +13,15 @@ namespace ONTAPUserCreator
         private static readonly ILog logger = LogManager.GetLogger(typeof(ImportPrivs));
         internal static string XML_FILE = "ontapPrivs.xml";
 
-        private static XmlTextReader loadOntapPrivXML()
+        private static XmlDocument loadOntapPrivXML()
         {
-            XmlTextReader reader = new XmlTextReader(XML_FILE);
-            reader.XmlResolver = null;
-            return reader;
+            XmlDocument doc = new XmlDocument();
+            using (XmlTextReader reader = new XmlTextReader(XML_FILE))
+            {
+                reader.XmlResolver = null;
+                doc.Load(reader);
+            }
+            return doc;
         }
 
         public static List<string> readFromXml() {
@@ -50,11 +54,7 @@ namespace ONTAPUserCreator
         private static XmlNodeList getXmlNodeList(string xpath)
         {
             logger.Debug("xpath: " + xpath);
-            XmlDocument doc = new XmlDocument();
-            using (XmlTextReader reader = loadOntapPrivXML())
-            {
-                doc.Load(reader);
-            }
+            XmlDocument doc = loadOntapPrivXML();
             XmlNodeList nodelist = doc.SelectNodes(xpath);
             return nodelist;
         }
@@ -167,11 +167,7 @@ namespace ONTAPUserCreator
         public static string getXmlNodeID(string xpath) {
             logger.Debug(xpath);
             string attrValue = null;
-            XmlDocument doc = new XmlDocument();
-            using (XmlTextReader reader = loadOntapPrivXML())
-            {
-                doc.Load(reader);
-            }
+            XmlDocument doc = loadOntapPrivXML();
             XmlNode node = doc.SelectSingleNode(xpath);
             attrValue = node.Attributes["id"].Value;
             return attrValue;
@@ -181,11 +177,7 @@ namespace ONTAPUserCreator
         {
             logger.Debug(xpath);
             string attrValue = null;
-            XmlDocument doc = new XmlDocument();
-            using (XmlTextReader reader = loadOntapPrivXML())
-            {
-                doc.Load(reader);
-            }
+            XmlDocument doc = loadOntapPrivXML();
             XmlNode node = doc.SelectSingleNode(xpath);
             attrValue = node.Attributes["description"].Value;
             return attrValue;
@@ -194,11 +186,7 @@ namespace ONTAPUserCreator
         public static string getXmlNodeLabel(string xpath) {
             logger.Debug(xpath);
             string attrValue = null;
-            XmlDocument doc = new XmlDocument();
-            using (XmlTextReader reader = loadOntapPrivXML())
-            {
-                doc.Load(reader);
-            }
+            XmlDocument doc = loadOntapPrivXML();
             XmlNode node = doc.SelectSingleNode(xpath);
             attrValue = node.Attributes["label"].Value;
             return attrValue;
